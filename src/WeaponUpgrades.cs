@@ -676,6 +676,7 @@ public class WeaponUpgrades : MonoBehaviour
         audioComponent.ButtonTapSound();
         arrowsUpgradePanel.SetActive(true);
         bowsUpgradePanel.SetActive(false);
+        seletedWeapon = "arrows";
         weaponSelectPanel.SetActive(true);
         shopPanel.SetActive(true);
         completePanel.SetActive(false);
@@ -688,7 +689,7 @@ public class WeaponUpgrades : MonoBehaviour
 
     /// <summary>
     /// Clearing seletedWeapon and currentSelection means PurchaseSelection matches neither tab
-    /// until BowsPanel or ArrowsPanel sets it again.
+    /// until ShopButton, BowsPanel or ArrowsPanel sets it again.
     /// </summary>
     public void BacktoPreviousPanel()
     {
