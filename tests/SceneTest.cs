@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -16,6 +17,7 @@ public abstract class SceneTest : IDisposable
 {
     protected SceneTest()
     {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         PlayerPrefs.DeleteAll();
         Mainmenu.selectedLevel = 0;
         Mainmenu.rateTargetAttempt = 2;
