@@ -19,6 +19,14 @@ public class LevelCompletionTests : SceneTest
         });
     }
 
+    // The first completion was in an earlier level's scene; its count is saved.
+    static void CompleteASecondLevel()
+    {
+        PlayerPrefs.SetInt("rateAttemptStatus", 1);
+        LevelScene.Build();
+        Complete();
+    }
+
     [Fact]
     public void AWonLevelAwardsThreeStarsAndTheirCoins()
     {
@@ -55,9 +63,7 @@ public class LevelCompletionTests : SceneTest
     [Fact]
     public void TheSecondCompletionAsksForARatingAndRateOpensTheStore()
     {
-        PlayerPrefs.SetInt("rateAttemptStatus", 1);
-        LevelScene.Build();
-        Complete();
+        CompleteASecondLevel();
         Assert.True(Find("RateItPanel").activeSelf);
         Assert.Contains("[open url] https://", Printed(() => Tap("RateButton")));
         Assert.False(Find("RateItPanel").activeSelf);
@@ -68,9 +74,7 @@ public class LevelCompletionTests : SceneTest
     [Fact]
     public void RateLaterAsksAgainAfterFourCompletions()
     {
-        PlayerPrefs.SetInt("rateAttemptStatus", 1);
-        LevelScene.Build();
-        Complete();
+        CompleteASecondLevel();
         Tap("RateLaterButton");
         Assert.False(Find("RateItPanel").activeSelf);
         Assert.Equal(4, Mainmenu.rateTargetAttempt);
