@@ -28,6 +28,12 @@ while ((line = Console.ReadLine()) != null)
         var cause = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
         Console.WriteLine($"  cannot: {cause.Message}");
     }
+    // Scene 1 is this level scene: Unity loads it afresh, keeping static fields and PlayerPrefs.
+    if (UnityEngine.SceneManagement.SceneManager.requestedScene == 1)
+    {
+        LevelScene.Build();
+        Console.WriteLine("[scene] the level scene is loaded afresh");
+    }
 }
 
 static class Commands

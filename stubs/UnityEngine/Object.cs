@@ -30,8 +30,8 @@ namespace UnityEngine
             o.destroyed = true;
         }
 
-        // No scene is ever unloaded here (SceneManager only records the request), so every object
-        // already lives on.
+        // Kept objects are not kept here: a scene load (Engine.Reset) unloads every object, and the
+        // scene built afresh brings its own copies; what must last lives in static fields.
         public static void DontDestroyOnLoad(Object o) { }
 
         public static T FindObjectOfType<T>() where T : Object =>
