@@ -161,8 +161,6 @@ public class Gameover : MonoBehaviour
 		if (gameoverReason == 0)
 		{
 			RewardPlayer();
-			// Only the respawn branch turns the message on; the other two set text on a message
-			// that may still be hidden.
 			rewardedMsgText.gameObject.SetActive(true);
 			rewardedMsgText.text = "Player Respawned";
 			Invoke("removeText", 2f);
@@ -170,12 +168,14 @@ public class Gameover : MonoBehaviour
 		else if (gameoverReason == 1)
 		{
 			RewardPlayer();
+			rewardedMsgText.gameObject.SetActive(true);
 			rewardedMsgText.text = "Arrows Granted";
 			Invoke("removeText", 2f);
 		}
 		else if (gameoverReason == 2)
 		{
 			RewardPlayer();
+			rewardedMsgText.gameObject.SetActive(true);
 			rewardedMsgText.text = "Extra Time Granted";
 			Invoke("removeText", 2f);
 		}

@@ -49,6 +49,8 @@ public class GameoverTests : SceneTest
         Assert.Equal("ArrowsSprite", Get<Image>("RewardButton").sprite.name);
         Tap("RewardButton");
         Assert.Equal(20, Get<CustomControls>("Player").arrows);
+        Assert.True(Find("GameoverRewardMsg").activeInHierarchy);
+        Assert.Equal("Arrows Granted", TextOf("GameoverRewardMsg"));
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(-1, Gameover.gameoverReason);
     }
@@ -62,8 +64,11 @@ public class GameoverTests : SceneTest
         Assert.Equal("Time Out", TextOf("GameoverCauseText"));
         Assert.True(Tap("RewardButton"));
         Assert.Equal(30, Get<Timer>("GameManager").timeLeft);
+        Assert.True(Find("GameoverRewardMsg").activeInHierarchy);
+        Assert.Equal("Extra Time Granted", TextOf("GameoverRewardMsg"));
 
         Wait(29);
+        Assert.False(Find("GameoverRewardMsg").activeSelf);
         Assert.False(Find("GameoverPanel").activeSelf);
         Wait(2.5f);
         Assert.True(Find("GameoverPanel").activeSelf);
