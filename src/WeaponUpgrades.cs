@@ -44,8 +44,8 @@ public class WeaponUpgrades : MonoBehaviour
     /// </summary>
     private int totalCoins;
     /// <summary>
-    /// Holds "bows", "arrows" or empty. PurchaseSelection and the reselect step compare against
-    /// these exact strings.
+    /// Set by the tab that is open: "bows", "arrows" or empty. PurchaseSelection and the reselect
+    /// step compare against these exact strings.
     /// </summary>
     private string seletedWeapon;
     private bool anyArrowPurchased;
@@ -160,9 +160,6 @@ public class WeaponUpgrades : MonoBehaviour
     //this method is for initialization purpose
     private void Initializer()
     {
-        // Matches ShopButton, which opens on the arrows tab.
-        seletedWeapon = "arrows";
-
         totalCoins = PlayerPrefs.GetInt("PlayerCurrency");
 
         //get player stars

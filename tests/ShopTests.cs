@@ -105,6 +105,19 @@ public class ShopTests : SceneTest
     }
 
     [Fact]
+    public void AfterACoinGrantOnTheBowsTabBuyBuysTheBow()
+    {
+        OpenShop(coinGrants: 1);
+        Tap("BowsTabButton");
+        Tap("GrantCoinsButton");
+        Tap("Bow1");
+        Tap("BuyButton");
+        Assert.Equal(1, PlayerPrefs.GetInt("bowPurchaseStatus1"));
+        Assert.Equal(0, PlayerPrefs.GetInt("arrowPurchaseStatus1"));
+        Assert.Equal(0, PlayerPrefs.GetInt("PlayerCurrency"));
+    }
+
+    [Fact]
     public void BackShowsTheSavedCoinsAndStarsInTheMenu()
     {
         OpenShop(coinGrants: 1);
