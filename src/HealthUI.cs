@@ -26,18 +26,17 @@ public class HealthUI : MonoBehaviour
         if(distance < 8)
         {
             
-            // Once this shrinking sets sizeX or sizeY to a value at or below the limits, the block
-            // is skipped and stale lerp values are applied, until the 8–12 range resets the sizes.
-            if(sizeX > 0.43f && sizeY > 0.83)
+            // The bar follows the distance while its target stays above the limits; closer in, it
+            // keeps the size it has.
+            if(distance - 6f > 0.43f && distance - 6f > 0.83)
             {
-                // Target scale is distance minus 6, e.g. 7 units away gives 1, and 6 or closer
-                // gives zero or negative.
+                // Target scale is distance minus 6, e.g. 7 units away gives 1.
                 sizeX = distance-6f;
                 lerpX = Mathf.Lerp(healthSlider.transform.localScale.x, sizeX, 10 * Time.deltaTime);
                 sizeY = distance - 6f;
                 lerpY = Mathf.Lerp(healthSlider.transform.localScale.y, sizeY, 10 * Time.deltaTime);
+                healthSlider.transform.localScale = new Vector2(lerpX,lerpY);
             }
-            healthSlider.transform.localScale = new Vector2(lerpX,lerpY);
         }
         else if(distance >= 5 && distance <= 12)
         {

@@ -78,6 +78,12 @@ public class EnemySightTests : SceneTest
         Find("MainCamera").transform.position = new Vector3(0, 2.5f, 13);
         Wait(0.5f);
         Assert.Equal(1, slider.localScale.x, 2);
+        // Closer than the limits allow it keeps its size, and backing off a little it grows again.
+        Find("MainCamera").transform.position = new Vector3(0, 2.5f, 13.2f);
+        Wait(0.5f);
+        Find("MainCamera").transform.position = new Vector3(0, 2.5f, 12.5f);
+        Wait(1);
+        Assert.Equal(1.5f, slider.localScale.x, 2);
         Find("MainCamera").transform.position = new Vector3(0, 2.5f, 10);
         Wait(5);
         Assert.Equal(1.2f, slider.localScale.x, 2);
