@@ -71,6 +71,8 @@ public class LevelCompletion : MonoBehaviour {
 	private bool isAccuracyCalulated;
 	private bool isHealthCalculated;
 	private bool isEnemiesCalculated;
+	private bool isScoreScaled;	//	set once CalculateScore has scaled the scores by difficulty
+	private Coroutine scoreCount;
 
 	private AudioManager AudioManagerComponent;
 	private RewardCriteria rewardComponent;
@@ -204,7 +206,7 @@ public class LevelCompletion : MonoBehaviour {
 		}
 
 
-		StartCoroutine (CalculateScore ());
+		scoreCount = StartCoroutine (CalculateScore ());
 
 		if (Mainmenu.selectedLevel > 9)
 		{
@@ -235,6 +237,7 @@ public class LevelCompletion : MonoBehaviour {
 			accuracyScore *= 1.5f;
 			remainUnTouchedScore *= 1.5f;
 		}
+		isScoreScaled = true;
 		// Star one requires every enemy to be dead.
 		if (EnemiesCount.currentEnemiesCount == 0)
 		{
@@ -352,11 +355,11 @@ public class LevelCompletion : MonoBehaviour {
 			GoogleAnalyticsV4.instance.LogEvent ("Mission Status (Chapter #1) (Level # 0"+Mainmenu.selectedLevel+")", "Next", "status", 1);
 		}
 
-		if (Mainmenu.selectedLevel > 9)
+		if (Mainmenu.selectedLevel >= 9)
 		{
 			GoogleAnalyticsV4.instance.LogEvent ("Mission Status (Chapter #1) (Level #"+(Mainmenu.selectedLevel+1)+")", "start", "status", 1);
 		}
-		else if (Mainmenu.selectedLevel <= 9)
+		else if (Mainmenu.selectedLevel < 9)
 		{
 			GoogleAnalyticsV4.instance.LogEvent ("Mission Status (Chapter #1) (Level # 0"+(Mainmenu.selectedLevel+1)+")", "start", "status", 1);
 		}
@@ -419,6 +422,11 @@ public class LevelCompletion : MonoBehaviour {
 
 	public void ScoreMultiplier()
 	{
+		// A count still running is finished first, so the whole sum is multiplied.
+		if (!isAllScoreCaluclated)
+		{
+			calculateRewardIfSkip();
+		}
 		int tempcoin = playerCoins;
 		// Only the extra amount is saved, because the base coins were already saved; 40 coins with
 		// a multiplier of 2 adds 40 more.
@@ -451,22 +459,25 @@ public class LevelCompletion : MonoBehaviour {
     public void calculateRewardIfSkip()
     {
         int difficulty = PlayerPrefs.GetInt("Difficulty");
-        if (difficulty == 0)//easy
+        // Scaled here only if the count has not scaled them yet.
+        if (difficulty == 0 && !isScoreScaled)//easy
         {
             enemiesKilledScore /= 2;
             accuracyScore /= 2;
             remainUnTouchedScore /= 2;
         }
-        else if (difficulty == 2)//hard
+        else if (difficulty == 2 && !isScoreScaled)//hard
         {
             enemiesKilledScore *= 1.5f;
             accuracyScore *= 1.5f;
             remainUnTouchedScore *= 1.5f;
         }
 
-        // Only stars and coins not yet counted by CalculateScore are awarded here.
+        // Only stars and coins not yet counted by CalculateScore are awarded here, and the count
+        // is stopped so that it awards nothing more.
         if (!isAllScoreCaluclated && isLevelCompleted)
         {
+			StopCoroutine(scoreCount);
 			if (!isEnemiesCalculated)
 			{
 				if (EnemiesCount.currentEnemiesCount == 0)
@@ -537,9 +548,11 @@ public class LevelCompletion : MonoBehaviour {
 				int temp = rewardedStars - PlayerPrefs.GetInt("Level" + Mainmenu.selectedLevel + "Stars");
 				PlayerPrefs.SetInt("PlayerStars", PlayerPrefs.GetInt("PlayerStars") + temp);
 				PlayerPrefs.SetInt("Level" + Mainmenu.selectedLevel + "Stars", PlayerPrefs.GetInt("Level" + Mainmenu.selectedLevel + "Stars") + temp);
+				GooglePlayGameServiceScript.Instance.StarsCollected(PlayerPrefs.GetInt("PlayerStars"));
 			}
 			PlayerPrefs.SetInt("PlayerCurrency", PlayerPrefs.GetInt("PlayerCurrency") + playerCoins);
 			totalScoreText.text = playerCoins + "";
+			isAllScoreCaluclated = true;
 		}
     }
 }

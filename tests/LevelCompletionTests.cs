@@ -94,12 +94,24 @@ public class LevelCompletionTests : SceneTest
     }
 
     [Fact]
+    public void TheRewardVideoDuringTheCountMultipliesTheWholeSum()
+    {
+        Complete(seconds: 3.8f);
+        Tap("MultiplierButton");
+        Wait(4);
+        Assert.Equal("300", TextOf("TotalScoreText"));
+        Assert.Equal(300, PlayerPrefs.GetInt("PlayerCurrency"));
+        Assert.Equal(3, PlayerPrefs.GetInt("PlayerStars"));
+    }
+
+    [Fact]
     public void NextBeforeTheCountEndsStillAwardsTheStarsAndLoadsTheNextLevel()
     {
         string printed = Complete(seconds: 3.8f);
         Assert.Equal(0, PlayerPrefs.GetInt("PlayerStars"));
         printed += Printed(() => Tap("NextButton"));
         Assert.Equal(3, PlayerPrefs.GetInt("PlayerStars"));
+        Assert.Equal(150, PlayerPrefs.GetInt("PlayerCurrency"));
         Assert.Equal(1, Mainmenu.selectedLevel);
         Assert.Equal(1, SceneManager.requestedScene);
         Assert.True(Find("LoadingScreen").activeSelf);
@@ -107,6 +119,10 @@ public class LevelCompletionTests : SceneTest
         Assert.False(Find("CompletePanel").activeSelf);
         Assert.Contains("[ads] interstitial", printed);
         Assert.Contains("(Level # 01) | start", printed);
+        // The count stopped: the level loading in the background awards nothing more.
+        Wait(4);
+        Assert.Equal(3, PlayerPrefs.GetInt("PlayerStars"));
+        Assert.Equal(150, PlayerPrefs.GetInt("PlayerCurrency"));
     }
 
     [Fact]
