@@ -8,10 +8,9 @@ using UnityEngine.UI;
 public class GooglePlayGameServiceScript : MonoBehaviour
 {
     /// <summary>
-    /// Filled only by LoadCompleted; HasAchievement throws while signed in if LoadCompleted was
-    /// never called.
+    /// Filled only by LoadCompleted; empty until then, so HasAchievement returns false.
     /// </summary>
-    private static List<string> completed;
+    private static List<string> completed = new List<string>();
     public static GooglePlayGameServiceScript Instance;
     public static int headshots, enemiesKilled, levelCleared,starsCollected;
     private string headShotId, enemiesKilledId, LevelClearId, starsCollectedId;
@@ -23,9 +22,8 @@ public class GooglePlayGameServiceScript : MonoBehaviour
         // Keeps one surviving instance across scene loads; later copies destroy themselves.
         if (Instance)
         {
-            // The destroyed copy still runs InitializeGPGS below, so each duplicate retries
-            // sign-in.
             DestroyImmediate(gameObject);
+            return;
         }
         else
         {
