@@ -263,6 +263,10 @@ public class WeaponUpgrades : MonoBehaviour
             {
                 bowPriceText[i].color = (Color.red);
             }
+            else
+            {
+                bowPriceText[i].color = (Color.white);
+            }
             if (PlayerPrefs.GetInt("bowPurchaseStatus" + i) == 0)
             {
                 bowPriceText[i].text = "" + bowPrices[i];
@@ -273,6 +277,7 @@ public class WeaponUpgrades : MonoBehaviour
             {
                 bowsButtons[i].GetComponent<Image>().raycastTarget = true;
                 selectLockImages[i].gameObject.SetActive(false);
+                bowStarsText[i].gameObject.SetActive(false);
                 bowsButtons[i].GetComponent<Button>().interactable = true;
                 if (PlayerPrefs.GetInt("bowPurchaseStatus" + i) == 1)
                 {
@@ -312,6 +317,10 @@ public class WeaponUpgrades : MonoBehaviour
             {
                 arrowPriceText[i].color = (Color.red);
             }
+            else
+            {
+                arrowPriceText[i].color = (Color.white);
+            }
             if (PlayerPrefs.GetInt("arrowPurchaseStatus" + i) == 0)
             {
                 arrowPriceText[i].text = "" + arrowPrices[i];
@@ -320,6 +329,7 @@ public class WeaponUpgrades : MonoBehaviour
             {
                 arrowButtons[i].GetComponent<Image>().raycastTarget = true;
                 selectArrowLockImages[i].gameObject.SetActive(false);
+                arrowStarsText[i].gameObject.SetActive(false);
                 arrowButtons[i].GetComponent<Button>().interactable = true;
                 if (PlayerPrefs.GetInt("arrowPurchaseStatus" + i) == 1)
                 {
@@ -471,6 +481,7 @@ public class WeaponUpgrades : MonoBehaviour
                 PlayerPrefs.SetInt("PlayerCurrency", totalCoins);
                 playerCurrencyText.text = "" + totalCoins;
                 selectedImages[currentSelection].SetActive(false);
+                msgText.text = "Item Purchased";
             }
         }
         else if (seletedWeapon.Equals("arrows"))
@@ -488,10 +499,10 @@ public class WeaponUpgrades : MonoBehaviour
                 PlayerPrefs.SetInt("PlayerCurrency", totalCoins);
                 playerCurrencyText.text = "" + totalCoins;
                 selectedArrowImages[currentSelection].SetActive(false);
+                msgText.text = "Item Purchased";
             }
         }
 
-        msgText.text = "Item Purchased";
         confirmationPanel.SetActive(false);
         Invoke("RemoveMsg", 1);
 
@@ -747,6 +758,15 @@ public class WeaponUpgrades : MonoBehaviour
     /// </summary>
     public void UpdateEuippedStatus()
     {
+        // Clears the pending purchase highlight at currentSelection in both lists; the equipped
+        // items below get theirs back.
+        if (purchaseStatus)
+        {
+            purchaseStatus = false;
+            selectedArrowImages[currentSelection].SetActive(false);
+            selectedImages[currentSelection].SetActive(false);
+        }
+
         for (int i = 0; i < arrowButtons.Count; i++)
         {           
             //check if current arrow is bought
@@ -778,14 +798,6 @@ public class WeaponUpgrades : MonoBehaviour
                 bowPriceText[i].text = string.Empty;
                 selectedImages[i].SetActive(false);
             }
-        }
-
-        // Clears the pending purchase highlight at currentSelection in both lists.
-        if (purchaseStatus)
-        {
-            purchaseStatus = false;
-            selectedArrowImages[currentSelection].SetActive(false);
-            selectedImages[currentSelection].SetActive(false);
         }
 
         confirmationPanel.SetActive(false);
@@ -948,5 +960,7 @@ public class WeaponUpgrades : MonoBehaviour
             PlayerPrefs.SetInt("EuippedArrowNo" + i, 0);            
         }
         ResetUpgrdes();
+        UpdateSelectedBow();
+        UpdatedSelectedArrows();
     }
 }
