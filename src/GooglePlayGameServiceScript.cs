@@ -45,7 +45,7 @@ public class GooglePlayGameServiceScript : MonoBehaviour
         Social.localUser.Authenticate(success =>{
             if(success)
             {
-                Debug.Log("Login Sucess " + ((PlayGamesLocalUser)Social.localUser).userName);
+                Debug.Log("Login Sucess " + Social.localUser.userName);
                 // msgText must be assigned in the inspector, otherwise the callback throws.
                 msgText.text = "success";
             }
@@ -310,8 +310,7 @@ public class GooglePlayGameServiceScript : MonoBehaviour
         LeaderboardTimeSpan.AllTime,(data) =>
         {
             msgText.text = "Leaderboard data valid: " + data.Valid;
-            string mess = msgText.text;
-            msgText.text = mess + "\n approx:" + data.ApproximateCount + " have " + data.Scores.Length;
+            msgText.text += "\n approx:" + data.ApproximateCount + " have " + data.Scores.Length;
         });
     
     }
