@@ -311,9 +311,9 @@ public class LevelCompletion : MonoBehaviour {
 		// to improve reward
 		if (rewardedStars > PlayerPrefs.GetInt("Level" + Mainmenu.selectedLevel + "Stars"))
 		{
-			int temp = rewardedStars - PlayerPrefs.GetInt("Level" + Mainmenu.selectedLevel + "Stars");
-			PlayerPrefs.SetInt("PlayerStars", PlayerPrefs.GetInt("PlayerStars") + temp );
-			PlayerPrefs.SetInt("Level" + Mainmenu.selectedLevel + "Stars", PlayerPrefs.GetInt("Level" + Mainmenu.selectedLevel + "Stars") + temp );
+			int newStars = rewardedStars - PlayerPrefs.GetInt("Level" + Mainmenu.selectedLevel + "Stars");
+			PlayerPrefs.SetInt("PlayerStars", PlayerPrefs.GetInt("PlayerStars") + newStars );
+			PlayerPrefs.SetInt("Level" + Mainmenu.selectedLevel + "Stars", PlayerPrefs.GetInt("Level" + Mainmenu.selectedLevel + "Stars") + newStars );
 			GooglePlayGameServiceScript.Instance.StarsCollected(PlayerPrefs.GetInt("PlayerStars"));
 		}
 
@@ -427,11 +427,11 @@ public class LevelCompletion : MonoBehaviour {
 		{
 			calculateRewardIfSkip();
 		}
-		int tempcoin = playerCoins;
+		int baseCoins = playerCoins;
 		// Only the extra amount is saved, because the base coins were already saved; 40 coins with
 		// a multiplier of 2 adds 40 more.
 		playerCoins *= scoreMultiplier;
-		int coins = playerCoins - tempcoin;
+		int coins = playerCoins - baseCoins;
 		PlayerPrefs.SetInt("PlayerCurrency", PlayerPrefs.GetInt("PlayerCurrency") + coins);
 		totalScoreText.text = playerCoins + "";
 	}
@@ -545,9 +545,9 @@ public class LevelCompletion : MonoBehaviour {
 
 			if (rewardedStars > PlayerPrefs.GetInt("Level" + Mainmenu.selectedLevel + "Stars"))
 			{
-				int temp = rewardedStars - PlayerPrefs.GetInt("Level" + Mainmenu.selectedLevel + "Stars");
-				PlayerPrefs.SetInt("PlayerStars", PlayerPrefs.GetInt("PlayerStars") + temp);
-				PlayerPrefs.SetInt("Level" + Mainmenu.selectedLevel + "Stars", PlayerPrefs.GetInt("Level" + Mainmenu.selectedLevel + "Stars") + temp);
+				int newStars = rewardedStars - PlayerPrefs.GetInt("Level" + Mainmenu.selectedLevel + "Stars");
+				PlayerPrefs.SetInt("PlayerStars", PlayerPrefs.GetInt("PlayerStars") + newStars);
+				PlayerPrefs.SetInt("Level" + Mainmenu.selectedLevel + "Stars", PlayerPrefs.GetInt("Level" + Mainmenu.selectedLevel + "Stars") + newStars);
 				GooglePlayGameServiceScript.Instance.StarsCollected(PlayerPrefs.GetInt("PlayerStars"));
 			}
 			PlayerPrefs.SetInt("PlayerCurrency", PlayerPrefs.GetInt("PlayerCurrency") + playerCoins);
