@@ -166,45 +166,45 @@ public class WeaponUpgrades : MonoBehaviour
         int playerStars = PlayerPrefs.GetInt("PlayerStars");
 
         //calculate accessable bows
-        int availableBowsLeft = 0;
-        // availableBowsLeft ends as the number of thresholds met. Because the thresholds rise, a
+        int unlockedBowsCount = 0;
+        // unlockedBowsCount ends as the number of thresholds met. Because the thresholds rise, a
         // count of k means bows 1 to k are open.
         if (playerStars >= requiredBowStars[1])
-            availableBowsLeft++;
+            unlockedBowsCount++;
         if (playerStars >= requiredBowStars[2])
-            availableBowsLeft++;
+            unlockedBowsCount++;
         if (playerStars >= requiredBowStars[3])
-            availableBowsLeft++;
+            unlockedBowsCount++;
         if (playerStars >= requiredBowStars[4])
-            availableBowsLeft++;
+            unlockedBowsCount++;
         if (playerStars >= requiredBowStars[5])
-            availableBowsLeft++;
+            unlockedBowsCount++;
         if (playerStars >= requiredBowStars[6])
-            availableBowsLeft++;
+            unlockedBowsCount++;
         if (playerStars >= requiredBowStars[7])
-            availableBowsLeft++;
+            unlockedBowsCount++;
         if (playerStars >= requiredBowStars[8])
-            availableBowsLeft++;
+            unlockedBowsCount++;
 
 
         //calculate accessable arrows
-        int availableArrowsLeft = 0;
+        int unlockedArrowsCount = 0;
         if (playerStars >= requiredArrowStars[1])
-            availableArrowsLeft++;
+            unlockedArrowsCount++;
         if (playerStars >= requiredArrowStars[2])
-            availableArrowsLeft++;
+            unlockedArrowsCount++;
         if (playerStars >= requiredArrowStars[3])
-            availableArrowsLeft++;
+            unlockedArrowsCount++;
         if (playerStars >= requiredArrowStars[4])
-            availableArrowsLeft++;
+            unlockedArrowsCount++;
         if (playerStars >= requiredArrowStars[5])
-            availableArrowsLeft++;
+            unlockedArrowsCount++;
         if (playerStars >= requiredArrowStars[6])
-            availableArrowsLeft++;
+            unlockedArrowsCount++;
         if (playerStars >= requiredArrowStars[7])
-            availableArrowsLeft++;
+            unlockedArrowsCount++;
         if (playerStars >= requiredArrowStars[8])
-            availableArrowsLeft++;
+            unlockedArrowsCount++;
 
         //check if any arrow is purchased
         for (int i = 1; i < arrowButtons.Count; i++)
@@ -271,9 +271,9 @@ public class WeaponUpgrades : MonoBehaviour
             {
                 bowPriceText[i].text = "" + bowPrices[i];
             }
-            // Unlocked by stars. Example: with availableBowsLeft at 3, bows 1 to 3 are tappable
+            // Unlocked by stars. Example: with unlockedBowsCount at 3, bows 1 to 3 are tappable
             // and bows 4 to 8 show "need" plus their threshold.
-            if (i <= availableBowsLeft)
+            if (i <= unlockedBowsCount)
             {
                 bowsButtons[i].GetComponent<Image>().raycastTarget = true;
                 selectLockImages[i].gameObject.SetActive(false);
@@ -325,7 +325,7 @@ public class WeaponUpgrades : MonoBehaviour
             {
                 arrowPriceText[i].text = "" + arrowPrices[i];
             }
-            if (i <= availableArrowsLeft)
+            if (i <= unlockedArrowsCount)
             {
                 arrowButtons[i].GetComponent<Image>().raycastTarget = true;
                 selectArrowLockImages[i].gameObject.SetActive(false);
